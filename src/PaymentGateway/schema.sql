@@ -1,0 +1,8 @@
+CREATE DATABASE IF NOT EXISTS pg;
+USE pg;
+CREATE TABLE IF NOT EXISTS banks (sBankId VARCHAR(10) PRIMARY KEY, sBankURL VARCHAR(500) NOT NULL, sReconciliationURL VARCHAR(500) NOT NULL DEFAULT '');
+REPLACE INTO banks VALUES ('YES', 'http://127.0.0.1:8080/yesbank/Reconcile.aspx', 'http://127.0.0.1:8080/yesbank/Reconcile.aspx');
+CREATE OR REPLACE PROCEDURE stp_GetBankDetails(IN pBankId VARCHAR(10))
+    SELECT sBankURL, sReconciliationURL FROM banks WHERE sBankId = pBankId;
+CREATE USER IF NOT EXISTS 'pg'@'127.0.0.1' IDENTIFIED BY 'pg';
+GRANT EXECUTE ON pg.* TO 'pg'@'127.0.0.1';

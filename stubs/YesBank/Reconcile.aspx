@@ -1,0 +1,1 @@
+<%-- Stand-in for YES Bank's reconciliation (dual verification) service: echoes the posted result's status and reference. --%><%@ Page Language="C#" %><% Response.Write("flgSuccess=" + Request.Form["flgSuccess"] + "&fldMerchRefNbr=" + Request.Form["fldMerchRefNbr"]); Response.End(); %>
