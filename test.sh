@@ -18,6 +18,9 @@ check "ON, bank confirms" 'divTransactionStatus">Transaction Successful<br />Tra
 check "ON, bank refuses" '>Transaction Verification Failed Transaction Reference No : R2</textarea>' -d 'flgSuccess=F&fldMerchRefNbr=R2' $url/ResultYES.aspx
 check "OFF, POST" 'divTransactionStatus">Transaction Failed<br />Transaction Reference No : R3</div>' -d 'flgSuccess=F&fldMerchRefNbr=R3' $url/off/ResultYES.aspx
 check "OFF, GET" 'divTransactionStatus">Transaction Successful<br />Transaction Reference No : R4</div>' "$url/off/ResultYES.aspx?flgSuccess=S&fldMerchRefNbr=R4"
+# Results that come in together all append to the same log file
+codes=$(for i in $(seq 30); do curl -s -o /dev/null -w '%{http_code} ' -m 60 -d "flgSuccess=S&fldMerchRefNbr=C$i" $url/off/ResultYES.aspx & done; wait)
+if [ "$(echo $codes | tr ' ' '\n' | sort -u)" = 200 ]; then pass=$((pass + 1)); echo "ok: concurrent results"; else fail=$((fail + 1)); echo "FAILED: concurrent results: $codes"; fi
 mysql -u root pg -e "UPDATE banks SET sReconciliationURL = 'http://127.0.0.1:1/'"
 check "bank unreachable" 'Location: /Error.aspx' -d 'flgSuccess=S&fldMerchRefNbr=R5' $url/ResultYES.aspx
 mysql -u root < src/PaymentGateway/schema.sql

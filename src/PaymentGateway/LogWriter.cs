@@ -10,6 +10,11 @@ namespace FT.GenericBL
     public static class LogWriter
     {
         /// <summary>
+        /// Lets one request at a time append to a log file
+        /// </summary>
+        private static readonly object objLogLock = new object();
+
+        /// <summary>
         /// Appends one line to the log file of the module
         /// </summary>
         /// <param name="strPage">Page name</param>
@@ -20,7 +25,10 @@ namespace FT.GenericBL
         {
             string strFolder = Path.Combine(HttpRuntime.AppDomainAppPath, "App_Data");
             Directory.CreateDirectory(strFolder);
-            File.AppendAllText(Path.Combine(strFolder, strModule + ".log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + strPage + "\t" + strMethod + "\t" + strMessage + Environment.NewLine);
+            lock (objLogLock)
+            {
+                File.AppendAllText(Path.Combine(strFolder, strModule + ".log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + strPage + "\t" + strMethod + "\t" + strMessage + Environment.NewLine);
+            }
         }
     }
 }
