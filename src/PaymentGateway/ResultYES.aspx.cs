@@ -34,10 +34,10 @@ namespace FT
             {
                 try
                 {
-                    String sPgtp = String.Empty;
-                    sPgtp = Request.UrlReferrer == null ? String.Empty : Convert.ToString(Request.UrlReferrer);
+                    String sReferrer = String.Empty;
+                    sReferrer = Request.UrlReferrer == null ? String.Empty : Convert.ToString(Request.UrlReferrer);
                     
-                    LogWriter.WriteLog("ResultYES.aspx", "Page_Load", Convert.ToString(sPgtp), "PG");
+                    LogWriter.WriteLog("ResultYES.aspx", "Page_Load", Convert.ToString(sReferrer), "PG");
                     NameValueCollection coll = new NameValueCollection();
                     coll = Request.Form;                  
                     if (PGConfigManager.DUALVERIFICATION_YESBANK == "ON")
@@ -83,11 +83,11 @@ namespace FT
                                 if (coll.Count != 0)
                                 {
                                     LogWriter.WriteLog("ResultYES.aspx", "Page_Load", coll.ToString(), "PG");
-                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sPgtp));
+                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sReferrer));
                                 }
                                 else
                                 {
-                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sPgtp));
+                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sReferrer));
                                 }
                             }
                             else
@@ -103,12 +103,12 @@ namespace FT
                         if (coll.Count != 0)
                         {
                             LogWriter.WriteLog("ResultYES.aspx", "Page_Load - POST", coll.ToString(), "PG");
-                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sPgtp));
+                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sReferrer));
                         }
                         else
                         {
                             LogWriter.WriteLog("ResultYES.aspx", "Page_Load - GET", Request.QueryString.ToString(), "PG");
-                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sPgtp));
+                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sReferrer));
                         }
                     }
                 }
@@ -135,7 +135,7 @@ namespace FT
 
         private string GetBankDetails(string strBankId)
         {
-            string strtxnId = string.Empty;
+            string strBankURL = string.Empty;
             try
             {
                 Database dbInstance = DatabaseFactory.CreateDatabase(GenericConfigManager.PG_CONN_STRING, true);
@@ -146,11 +146,11 @@ namespace FT
                     {
                         if (Convert.ToString(ds_page.Tables[0].Rows[0]["sReconciliationURL"]) != string.Empty)
                         {
-                            strtxnId = Convert.ToString(ds_page.Tables[0].Rows[0]["sReconciliationURL"]);
+                            strBankURL = Convert.ToString(ds_page.Tables[0].Rows[0]["sReconciliationURL"]);
                         }
                         else
                         {
-                            strtxnId = Convert.ToString(ds_page.Tables[0].Rows[0]["sBankURL"]);
+                            strBankURL = Convert.ToString(ds_page.Tables[0].Rows[0]["sBankURL"]);
                         }
                     }
                 }
@@ -159,7 +159,7 @@ namespace FT
             { 
             }
 
-            return strtxnId;
+            return strBankURL;
         }
     }
 }
