@@ -34,12 +34,10 @@ namespace FT
             {
                 try
                 {
-                    String sReferrer = String.Empty;
-                    sReferrer = Request.UrlReferrer == null ? String.Empty : Convert.ToString(Request.UrlReferrer);
+                    String sReferrer = Request.UrlReferrer == null ? String.Empty : Convert.ToString(Request.UrlReferrer);
                     
-                    LogWriter.WriteLog("ResultYES.aspx", "Page_Load", Convert.ToString(sReferrer), "PG");
-                    NameValueCollection coll = new NameValueCollection();
-                    coll = Request.Form;                  
+                    LogWriter.WriteLog("ResultYES.aspx", "Page_Load", sReferrer, "PG");
+                    NameValueCollection coll = Request.Form;
                     if (PGConfigManager.DUALVERIFICATION_YESBANK == "ON")
                     {
                         string strBankReconciliationURL = GetBankDetails("YES");
@@ -52,7 +50,7 @@ namespace FT
                         string strPost = coll.ToString();
                         LogWriter.WriteLog("ResultYes.aspx", "Page_Load", "YES URL[POST] - " + strBankReconciliationURL + "?" + strPost, "PG");
 
-                        byte[] buffer = Encoding.UTF8.GetBytes(strPost.ToString());
+                        byte[] buffer = Encoding.UTF8.GetBytes(strPost);
 
                         objRequest.ContentLength = buffer.Length;
                         objRequest.AllowAutoRedirect = true;
@@ -83,11 +81,11 @@ namespace FT
                                 if (coll.Count != 0)
                                 {
                                     LogWriter.WriteLog("ResultYES.aspx", "Page_Load", coll.ToString(), "PG");
-                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sReferrer));
+                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, sReferrer);
                                 }
                                 else
                                 {
-                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sReferrer));
+                                    divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, sReferrer);
                                 }
                             }
                             else
@@ -103,12 +101,12 @@ namespace FT
                         if (coll.Count != 0)
                         {
                             LogWriter.WriteLog("ResultYES.aspx", "Page_Load - POST", coll.ToString(), "PG");
-                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, Convert.ToString(sReferrer));
+                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", coll, sReferrer);
                         }
                         else
                         {
                             LogWriter.WriteLog("ResultYES.aspx", "Page_Load - GET", Request.QueryString.ToString(), "PG");
-                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, Convert.ToString(sReferrer));
+                            divTransactionStatus.InnerHtml = CommonMethods.ProcessBankResponse("ResultYES.aspx", "YES", Request.QueryString, sReferrer);
                         }
                     }
                 }
